@@ -375,11 +375,10 @@ public class GamecenterHandler : MonoBehaviour {
 	/// </summary>
 	public static void SubmitScores()
 	{	
-		// The first score goes through GameCenterManager while the rest use NoodleLeaderBoard.
 		var weeklyStreakScore = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("longestWeeklyStreak", -1);
 		if (weeklyStreakScore != -1)
 		{
-            GameCenterManager.ReportScore(weeklyStreakScore, "weeklyWinStreak");
+            NoodleLeaderBoard.ReportScore(weeklyStreakScore, "weeklyWinStreak");
         }
 
 		weeklyStreakScore = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("longestWeeklyProStreak", -1);
