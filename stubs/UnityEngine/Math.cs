@@ -43,9 +43,5 @@ namespace UnityEngine {
 		public static Color Lerp (Color from, Color to, float t) {
 			return new Color (from.r + (to.r - from.r) * t, from.g + (to.g - from.g) * t, from.b + (to.b - from.b) * t, from.a + (to.a - from.a) * t);
 		}
-
-		public override string ToString () {
-			return "RGBA(" + r.ToString ("0.##") + ", " + g.ToString ("0.##") + ", " + b.ToString ("0.##") + ", " + a.ToString ("0.##") + ")";
-		}
 	}
 }

@@ -162,7 +162,6 @@ namespace UnityEngine {
 
 		public Vector3 position {
 			get { return localPosition; }
-			set { localPosition = value; }
 		}
 	}
 }
