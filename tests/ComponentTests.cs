@@ -18,6 +18,8 @@ public class ComponentTests {
 		Assert.Equal (-3.35f, Scene.Find<Transform> ("more games view").localPosition.y, 3);
 		GameObject.Find ("WebViewObject").GetComponent<WebViewObject> ().CallFromJS ("0https://example.com/");
 		Assert.True (Scene.Logged ("[Browser] opens https://example.com/"));
+		GameObject.Find ("WebViewObject").GetComponent<WebViewObject> ().CallFromJS ("1");
+		Assert.True (Scene.Logged ("[News] more games shown"));
 
 		EngineLoop.KeyUp (KeyCode.Escape);
 		EngineLoop.Run (1);
@@ -67,12 +69,23 @@ public class ComponentTests {
 		first.showAuxObject = true;
 		first.auxObject = Timed ("aux", new List<TimedObject> ());
 		first.auxShowSound = new AudioClip ("ding");
+		first.shareImage = new GameObject ("share");
+		first.shareImage.AddComponent<TWButton> ();
+		first.shareImageText = "I won";
+		last.doAuxFunction = true;
+		last.auxFunctionTarget = GameObject.Find ("main menu");
+		last.auxFunction = "startDaily";
 		EngineLoop.Run (0.1f);
 		Assert.False (first.gameObject.activeSelf || first.auxObject.gameObject.activeSelf);
 
+		NoodleRateGameHandler.shouldShow = true;
 		shower.show ();
+		NoodleRateGameHandler.shouldShow = false;
+		Assert.True (Scene.Logged ("[Review] Please Rate:"));
 		EngineLoop.Run (1.1f);
 		Assert.True (first.gameObject.activeSelf);
+		Assert.True (first.shareImage.activeSelf);
+		Assert.Equal ("I won", first.shareImage.GetComponent<TWButton> ().argument);
 		Assert.False (first.auxObject.gameObject.activeSelf);
 		shower.pause (true);
 		EngineLoop.Run (2);
@@ -85,6 +98,9 @@ public class ComponentTests {
 		EngineLoop.Run (0.1f);
 		Assert.True (last.gameObject.activeSelf);
 		Assert.False (skipped.gameObject.activeSelf);
+		Assert.Equal (string.Empty, Scene.Find<MainMenuObject> ("main menu").game.modeName.text);
+		EngineLoop.Run (1.1f);
+		Assert.Equal ("daily", Scene.Find<MainMenuObject> ("main menu").game.modeName.text);
 	}
 
 	[Fact]
@@ -99,11 +115,13 @@ public class ComponentTests {
 		Scene.Tap ("daily");
 		Assert.Equal ("daily", button.text.text);
 		Assert.Equal ("daily", Scene.Find<MainMenuObject> ("main menu").game.modeName.text);
+		Assert.Equal (2, Scene.log.ToString ().Split ("[Audio] tap at volume 1").Length - 1);
 
 		button.disable ();
 		Assert.Equal (0.5f, button.text.color.a);
 		Scene.Tap ("daily");
 		Assert.Equal ("daily", button.text.text);
+		Assert.Equal (2, Scene.log.ToString ().Split ("[Audio] tap at volume 1").Length - 1);
 	}
 
 	[Fact]
@@ -193,11 +211,22 @@ public class ComponentTests {
 		NoodleVibrate.Notify ();
 		NoodleRateGameHandler.show ();
 		Assert.False (Scene.Logged ("[Review]"));
-		NoodleRateGameHandler.shouldShow = true;
-		NoodleRateGameHandler.show ();
-		NoodleRateGameHandler.shouldShow = false;
 		Assert.True (Scene.Logged ("[Vibration] 12 ms"));
 		Assert.True (Scene.Logged ("[Vibration] pattern 0, 10, 150, 10 once"));
-		Assert.True (Scene.Logged ("[Review] Please Rate:"));
+	}
+
+	[Fact]
+	public void SlotsUseTheAndroidLayout () {
+		Scene.Start ();
+		NoodleButtonSlot slot = new GameObject ("slot").AddComponent<NoodleButtonSlot> ();
+		slot.ios = new GameObject ("ios button");
+		slot.ios.AddComponent<BoxCollider> ();
+		slot.iosContainer = new GameObject ("ios container");
+		slot.androidContainer = new GameObject ("android container");
+		slot.androidContainer.SetActive (false);
+		EngineLoop.Run (0.1f);
+		Assert.False (slot.iosContainer.activeSelf);
+		Assert.False (slot.ios.GetComponent<BoxCollider> ().enabled);
+		Assert.True (slot.androidContainer.activeSelf);
 	}
 }

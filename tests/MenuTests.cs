@@ -50,6 +50,8 @@ public class MenuTests {
 	public void AfterTheFirstGameTheMenuShowsWithNews () {
 		Scene.Build ();
 		PlayerPrefs.SetInt ("firstLaunch", 1);
+		EngineLoop.Run (EngineLoop.FrameTime);
+		Assert.Equal (60, Application.targetFrameRate);
 		EngineLoop.Run (1);
 		Assert.True (Scene.Find<MainMenuObject> ("main menu").showing);
 		Assert.True (Scene.Logged ("[Heyzap] banner hidden"));
@@ -89,12 +91,14 @@ public class MenuTests {
 		EngineLoop.Run (0.5f);
 		Assert.True (menu.newsOverlay.backing.gameObject.activeSelf);
 		Assert.Equal (0.63f, menu.newsOverlay.backing.color.a, 3);
+		Assert.Equal (30, Application.targetFrameRate);
 		Scene.Tap ("weekly");
 		Assert.Equal (string.Empty, menu.game.modeName.text);
 
 		menu.newsOverlay.NewsClosed ();
 		EngineLoop.Run (0.5f);
 		Assert.False (menu.newsOverlay.backing.gameObject.activeSelf);
+		Assert.Equal (60, Application.targetFrameRate);
 		Scene.Tap ("weekly");
 		Assert.Equal ("weekly", menu.game.modeName.text);
 	}

@@ -1,5 +1,6 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using GooglePlayGames;
+using Prime31;
 using UnityEngine;
 using Xunit;
 
@@ -23,6 +24,7 @@ public class PlayGamesTests {
 		Assert.True (Scene.Logged ("[Play Games] score 1 reported to LEADERBOARD_ID_ACHIEVEMENTS_ACHIEVED"));
 		Assert.True (Scene.Logged ("[Play Games] achievement ACHIEVEMENT_FIRST_WIN at 100%"));
 		Assert.False (Scene.Logged ("ACHIEVEMENT_RANKED_WIN at"));
+		Assert.False (Scene.Logged ("LEADERBOARD_ID_DAILY_WIN_STREAK"));
 
 		Scene.Tap ("play games");
 		Assert.True (Scene.Logged ("[Play Games] leaderboard LEADERBOARD_ID_WEEKLY_WIN_STREAK: " + NoodleGPGSHandler.getDisplayName () + " 7"));
@@ -36,9 +38,15 @@ public class PlayGamesTests {
 		Assert.False (NoodleGPGSHandler.isLoggedIn ());
 		Assert.Equal ("showGPLogin", Scene.Find<TWButton> ("play games").message);
 		Assert.True (Scene.Find<GamecenterHandler> ("leaderboards").notConnectedAdvisory.activeSelf);
+		LocalHighscoreListManager local = Scene.Find<LocalHighscoreListManager> ("local scores");
+		local.submitScore (120, LocalHighscoreListManager.CURRENT_LOCAL_USER, "weekly", "s3", "android");
+		GoogleIAB.markBought ("funlock");
 
 		Scene.Tap ("play games");
-		EngineLoop.Run (0.1f);
+		EngineLoop.Run (0.5f);
+		Assert.True (local.getScores ("weekly", "s3").scores [0].posted);
+		Assert.True (ObscuredPrefs.GetBool ("fullUnlock", false));
+		Assert.False (Scene.Logged (" reported to "));
 		Assert.True (NoodleGPGSHandler.isLoggedIn ());
 		Assert.True (NoodleGPGSHandler.ShouldAutoLogin ());
 		Assert.Equal ("showGPGSLeaderboards", Scene.Find<TWButton> ("play games").message);
