@@ -79,8 +79,7 @@ public class GamecenterHandler : MonoBehaviour {
 		lastRequestedBoard = family+seed+0;
 		morePages = false;
 
-		// Starts at rank 1 and is limited to the friends list; on failure nothing is queued and
-		// the idler stays shown.
+		// Starts at rank 1 and is limited to the friends list; on failure nothing is queued.
 		localScores.cloudLeaderboardsManager.GetLeaderboard(seed, family, 1, LocalHighscoreListManager.NUM_FRIENDS_TO_LOAD, LocalHighscoreListManager.SCORE_PLATFORM_FOR_SYNC, LocalHighscoreListManager.Friends_List.getFriendsList(), (LeaderboardResults results) => {
 			bool success = results.Success;
 			string message = results.Message;
@@ -131,9 +130,9 @@ public class GamecenterHandler : MonoBehaviour {
 
 				scoreReturnData.Add(retData);
 
-				idler.hide();
-
 			}
+
+			idler.hide();
 		});
 	}
 
@@ -176,10 +175,11 @@ public class GamecenterHandler : MonoBehaviour {
 		idler.show();
 
 		waitTime = Time.time+0.5f;//+0.5f should reflect the server response time
-		// Returns before hiding the idler and without queuing data, so the "no internet" text
-		// stays until the next result arrives.
+		// Returns without queuing data, so the "no internet" text stays until the next result
+		// arrives.
 		if(localScores.cloudLeaderboardsManager.loggedIn() == false && NoodleGPGSHandler.isLoggedIn() == false){
 			namesDisplay.text = "no internet";
+			idler.hide();
 			return;
 		}
 
@@ -216,10 +216,11 @@ public class GamecenterHandler : MonoBehaviour {
 					if(count<=pageSize-1){
 						LeaderboardRecord lRecordRef = (LeaderboardRecord)refRecord;
 					
-						// A null record is not counted but still reaches the UserId access below.
-						if(lRecordRef != null){
-							count++;
+						// A null record is skipped and not counted.
+						if(lRecordRef == null){
+							continue;
 						}
+						count++;
 						
 						// A newline goes before every entry except the first, so the text has no
 						// trailing line.
@@ -301,14 +302,14 @@ public class GamecenterHandler : MonoBehaviour {
 					Debug.Log(data.id+" / / / / "+lastRequestedBoard);
 					scoresDisplay.text = data.scores;
 					namesDisplay.text = data.names;
+					lastRequestedBoard = string.Empty;
 					break;
 				}
 			}
 
-			// Clearing both the queue and the request id means late callbacks for this board are
-			// never shown.
+			// Clearing the queue, and the request id once its board is shown, means late callbacks
+			// for that board are never shown, while a board still awaited is shown when it comes.
 			scoreReturnData.Clear();
-			lastRequestedBoard = string.Empty;
 			Debug.Log("Set - "+lastRequestedBoard);
 		}
 	}

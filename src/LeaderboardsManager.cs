@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class LeaderboardsManager : MonoBehaviour
@@ -467,12 +468,20 @@ public class LeaderboardsManager : MonoBehaviour
             DynDBClient.GetItemAsync(detailsRequest, (Amazon.Runtime.AmazonServiceResult<Amazon.DynamoDBv2.Model.GetItemRequest,
                                                                                           Amazon.DynamoDBv2.Model.GetItemResponse> get_result) =>
             {
-                if (get_result.Exception != null)
-                    throw new LeaderboardsManagerException("Failed to retrieve leaderboard details due to a data error.", get_result.Exception);
+                try
+                {
+                    if (get_result.Exception != null)
+                        throw new LeaderboardsManagerException("Failed to retrieve leaderboard details due to a data error.", get_result.Exception);
 
-                // Get the response from the service
-                Amazon.DynamoDBv2.Model.GetItemResponse get_response = get_result.Response;
-                StartReadLeaderboards(leaderboard_id, leaderboard_family, starting_index, records_to_return, provider, friends, get_response);
+                    // Get the response from the service
+                    Amazon.DynamoDBv2.Model.GetItemResponse get_response = get_result.Response;
+                    StartReadLeaderboards(leaderboard_id, leaderboard_family, starting_index, records_to_return, provider, friends, get_response);
+                }
+                catch (Exception ex)
+                {
+                    FailGetLeaderboard(ex);
+                    throw;
+                }
             }
             );
         }
@@ -529,9 +538,9 @@ public class LeaderboardsManager : MonoBehaviour
             WriteDebug("score_descending = " + config.score_descending.ToString());
 
             // debug friends
+            _lbGetLeaderboardFriendsQueue.Clear();
             if (friends != null && friends.Length > 0) {
                 WriteDebug("Friends list found...queuing list of " + friends.Length.ToString() + " friend(s).");
-                _lbGetLeaderboardFriendsQueue.Clear();
                 foreach (string F in friends) 
                     _lbGetLeaderboardFriendsQueue.Enqueue(F);
             }
@@ -547,14 +556,22 @@ public class LeaderboardsManager : MonoBehaviour
             // read records
             DynDBClient.QueryAsync(request, (Amazon.Runtime.AmazonServiceResult<Amazon.DynamoDBv2.Model.QueryRequest, Amazon.DynamoDBv2.Model.QueryResponse> result) =>
             {
-                if (result.Exception != null) 
-                    throw new LeaderboardsManagerException("Read leaderboards query failed due to a data error.", result.Exception);
+                try
+                {
+                    if (result.Exception != null) 
+                        throw new LeaderboardsManagerException("Read leaderboards query failed due to a data error.", result.Exception);
 
-                // Get the response from the service
-                Amazon.DynamoDBv2.Model.QueryResponse response = result.Response;
+                    // Get the response from the service
+                    Amazon.DynamoDBv2.Model.QueryResponse response = result.Response;
 
-                WriteDebug("ReadLeaderboards being called for the first time!");
-                ReadLeaderboards(request, starting_index, records_to_return, 0, config, friends, response);
+                    WriteDebug("ReadLeaderboards being called for the first time!");
+                    ReadLeaderboards(request, starting_index, records_to_return, 0, config, friends, response);
+                }
+                catch (Exception ex)
+                {
+                    FailGetLeaderboard(ex);
+                    throw;
+                }
             }
             );
         }
@@ -609,6 +626,8 @@ public class LeaderboardsManager : MonoBehaviour
             return;
         }
 
+        // friends in more than one batch come back one batch at a time: all are read, then ranked together below
+        bool batched = friends != null && friends.Length > _lbGetLeaderboardFriendBatchSize;
         Dictionary<string, Amazon.DynamoDBv2.Model.AttributeValue> lastKey = (response.LastEvaluatedKey != null && response.LastEvaluatedKey.Count > 0) ? response.LastEvaluatedKey : null;
 
         WriteDebug("ReadLeaderboards called - current index = " + current_index.ToString() + " | Response items = " + response.Items.Count.ToString() );
@@ -617,9 +636,9 @@ public class LeaderboardsManager : MonoBehaviour
         foreach ( Dictionary<string, Amazon.DynamoDBv2.Model.AttributeValue> attributes in response.Items ) {
             current_index++;
             WriteDebug("Current Index = " + current_index.ToString() + " : " + starting_index.ToString() + " + " + records_to_return.ToString());
-            if (current_index < starting_index)
+            if (!batched && current_index < starting_index)
                 continue;
-            if (current_index >= starting_index + records_to_return)
+            if (!batched && current_index >= starting_index + records_to_return)
                 break;
 
             LeaderboardRecord record = new LeaderboardRecord();
@@ -632,7 +651,7 @@ public class LeaderboardsManager : MonoBehaviour
         }
 
         // need to get more records??
-        if (current_index < starting_index + records_to_return - 1) {
+        if (batched || current_index < starting_index + records_to_return - 1) {
             bool need_more_records = false;
 
             // true if there are additional records to query by the LastEvaluatedKey
@@ -644,8 +663,8 @@ public class LeaderboardsManager : MonoBehaviour
                 }
                 need_more_records = true;
             }
-            // true if there are additional batches of friends to query by 
-            if (_lbGetLeaderboardFriendsQueue.Count > 0) {
+            // true if there are additional batches of friends to query by, once this batch is read
+            else if (_lbGetLeaderboardFriendsQueue.Count > 0) {
                 // rebuild query
                 request = BuildQueryRequest(config);
                 need_more_records = true;
@@ -655,17 +674,29 @@ public class LeaderboardsManager : MonoBehaviour
             if (need_more_records) {
                 DynDBClient.QueryAsync(request, (Amazon.Runtime.AmazonServiceResult<Amazon.DynamoDBv2.Model.QueryRequest, Amazon.DynamoDBv2.Model.QueryResponse> result) =>
                 {
-                    if (result.Exception != null) 
-                        throw new LeaderboardsManagerException("Query failed due to a data error.", result.Exception);
+                    try
+                    {
+                        if (result.Exception != null) 
+                            throw new LeaderboardsManagerException("Query failed due to a data error.", result.Exception);
 
-                    // Get the response from the service
-                    Amazon.DynamoDBv2.Model.QueryResponse response2 = result.Response;
-                    ReadLeaderboards(request, starting_index, records_to_return, current_index, config, friends, response2);
+                        // Get the response from the service
+                        Amazon.DynamoDBv2.Model.QueryResponse response2 = result.Response;
+                        ReadLeaderboards(request, starting_index, records_to_return, current_index, config, friends, response2);
+                    }
+                    catch (Exception ex)
+                    {
+                        FailGetLeaderboard(ex);
+                        throw;
+                    }
                 }
                 );
                 return;
             }
         }
+
+        if (batched)
+            _lbGetLeaderboardResultsList = new System.Collections.ArrayList(_lbGetLeaderboardResultsList.Cast<LeaderboardRecord>()
+                .OrderBy(r => (config.score_descending == 1) ? -r.Score : r.Score).Skip(starting_index - 1).Take(records_to_return).ToList());
 
         WriteDebug("ReadLeaderboards: Results count = " + _lbGetLeaderboardResultsList.Count.ToString());
 
@@ -674,6 +705,15 @@ public class LeaderboardsManager : MonoBehaviour
             _lbGetLeaderboardCallback(new LeaderboardResults(true, string.Empty, _lbGetLeaderboardResultsList));
 
 		ResetGetLeaderboard(); 
+    }
+
+    // Answers the pending request with the failure and frees the manager for the next one.
+    private void FailGetLeaderboard(Exception ex)
+    {
+        if (_lbGetLeaderboardCallback != null)
+            _lbGetLeaderboardCallback(new LeaderboardResults(false, ex.Message, new System.Collections.ArrayList()));
+
+        ResetGetLeaderboard();
     }
 
     public void CancelGetLeaderboard()

@@ -50,6 +50,9 @@ public class NoodleGPGSHandler : MonoBehaviour
 	public static void OpenGooglePlaySignIn()
 	{
 		Activate();
+		// Read before signing in or out, so Update sees the change when it comes and updates the
+		// button.
+		authenticationChange = Social.localUser.authenticated;
 		// The same entry point signs in or out: signed in means sign out and stop auto sign-in.
 		if (Social.localUser.authenticated)
 		{
@@ -99,9 +102,6 @@ public class NoodleGPGSHandler : MonoBehaviour
 				}
 			});
 		}
-		// Read before the async sign-in finishes, so Update still sees the change and updates the
-		// button.
-		authenticationChange = Social.localUser.authenticated;
 	}
 	
 	public static string autoSignInPref = "Auto Sign-In";

@@ -85,7 +85,7 @@ public class ServerContactIdle : MonoBehaviour
 	
 	void moveContentOut ()
 	{
-		LeanTween.moveLocalY (content, 16, 0.65f).setEase (LeanTweenType.easeOutCubic).setDelay(1);
+		LeanTween.moveLocalY (content, 16, 0.65f).setEase (LeanTweenType.easeOutCubic);
 	}
 	
 	void startAnimation ()

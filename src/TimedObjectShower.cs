@@ -60,6 +60,7 @@ public class TimedObjectShower : MonoBehaviour
 						objectToShowIndex++;// next object
 					}
 				} else { // fresh reveal, not already visible
+					lastShownIndex = objectToShowIndex; // track the most recent object we've shown so we can use extra delays if need be
 					objects [objectToShowIndex].gameObject.SetActive (true); // make visible
 					objects [objectToShowIndex].adjustShareImage ();
 					if (objects [objectToShowIndex].showSound != null) {
@@ -70,7 +71,6 @@ public class TimedObjectShower : MonoBehaviour
 					if (!objects [objectToShowIndex].showAuxObject && !objects [objectToShowIndex].doAuxFunction) {
 						objectToShowIndex++; // next object
 					}
-					lastShownIndex++; // track the most recent object we've shown so we can use extra delays if need be
 				}
 				lastShowTime = Time.time;
 				bool showing = true;
@@ -95,6 +95,9 @@ public class TimedObjectShower : MonoBehaviour
 		paused = false;
 		lastShowTime = Time.time;
 		objectToShowIndex = 0;
+		while (objectToShowIndex < objects.Count && !objects [objectToShowIndex].showThis) { // the first object may not want shown either
+			objectToShowIndex++;
+		}
 		lastShownIndex = -1;
 		NoodleRateGameHandler.show ();
 	}

@@ -101,6 +101,13 @@ public class ComponentTests {
 		Assert.Equal (string.Empty, Scene.Find<MainMenuObject> ("main menu").game.modeName.text);
 		EngineLoop.Run (1.1f);
 		Assert.Equal ("daily", Scene.Find<MainMenuObject> ("main menu").game.modeName.text);
+
+		shower.hide ();
+		first.showThis = false;
+		shower.show ();
+		EngineLoop.Run (1.1f);
+		Assert.False (first.gameObject.activeSelf);
+		Assert.True (last.gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -35,6 +35,18 @@ public class LeaderboardTests {
 		Assert.Equal ("dan=90,cid=80,bob=70,fay=60,ann=50,eve=10", Read ("ranked", "s1", 1, 20));
 		Assert.Equal ("fay=60,ann=50", Read ("ranked", "s1", 4, 2));
 		Assert.Equal ("cid=80,ann=50,eve=10", Read ("ranked", "s1", 1, 5, new string[] { "eve", "ann", "cid" }));
+		string[] many = new string[60];
+		for (int i = 0; i < many.Length; ++i) {
+			many [i] = "friend" + i;
+		}
+		many [0] = "eve";
+		many [1] = "bob";
+		many [59] = "dan";
+		Assert.Equal ("dan=90,bob=70,eve=10", Read ("ranked", "s1", 1, 5, many));
+		Cloud ().GetLeaderboard ("s1", "ranked", 1, 5, "ALL", many, results => {
+		});
+		EngineLoop.Frame (EngineLoop.FrameTime);
+		Assert.Equal ("dan=90,cid=80,bob=70,fay=60,ann=50,eve=10", Read ("ranked", "s1", 1, 20));
 
 		Submit ("low_score", "s1", "ann", 50, "bob", 20);
 		Assert.Equal ("bob=20,ann=50", Read ("low_score", "s1", 1, 5));
@@ -47,8 +59,13 @@ public class LeaderboardTests {
 		EngineLoop.Run (EngineLoop.FrameTime);
 		Assert.Throws<LeaderboardsManagerException> (() => Submit ("ranked", "s1", "ann", 50));
 		EngineLoop.Run (0.5f);
-		Assert.Null (Read ("chess960", "s1", 1, 5));
+		Assert.Equal ("", Read ("chess960", "s1", 1, 5));
 		Assert.Equal ("Settings do not exist for that leaderboard family.", EngineLoop.Errors.Last ().Message);
+		Submit ("ranked", "s1", "ann", 50);
+		Assert.Equal ("ann=50", Read ("ranked", "s1", 1, 5));
+		Boards ().getAndSyncLeaderboard ("chess960", "s1");
+		EngineLoop.Run (1);
+		Assert.False (Boards ().idler.content.activeSelf);
 
 		GameObject unset = new GameObject ("unset");
 		unset.AddComponent<LeaderboardsManager> ();
@@ -87,6 +104,15 @@ public class LeaderboardTests {
 		boards.getAndDisplayLeaderboard ("daily", "s1", "", 0, 2);
 		EngineLoop.Run (1);
 		Assert.Equal ("no scores", boards.namesDisplay.text);
+
+		for (int i = 0; i < 200; ++i) {
+			Cloud ().SubmitScore ("s2", "ranked", "u" + i, "u" + i, "android", i);
+		}
+		boards.getAndDisplayLeaderboard ("ranked", "s2", "", 0, 2);
+		EngineLoop.Run (0.1f);
+		boards.getAndDisplayLeaderboard ("ranked", "s2", "", 90, 2);
+		EngineLoop.Run (2);
+		Assert.Equal ("u19\nu18", boards.namesDisplay.text);
 	}
 
 	[Fact]
@@ -98,6 +124,7 @@ public class LeaderboardTests {
 		Boards ().getAndDisplayLeaderboard ("ranked", "s1");
 		EngineLoop.Run (1);
 		Assert.Equal ("no internet", Boards ().namesDisplay.text);
+		Assert.False (Boards ().idler.content.activeSelf);
 	}
 
 	[Fact]

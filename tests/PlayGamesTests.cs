@@ -63,6 +63,16 @@ public class PlayGamesTests {
 	}
 
 	[Fact]
+	public void SigningOutShowsTheSignInButtonAgain () {
+		Scene.Start ();
+		NoodleGPGSHandler.OpenGooglePlaySignIn ();
+		EngineLoop.Run (0.1f);
+		Assert.False (NoodleGPGSHandler.isLoggedIn ());
+		Assert.False (Scene.Find<GamecenterHandler> ("leaderboards").loggedIntoGameCenter);
+		Assert.Equal ("showGPLogin", Scene.Find<TWButton> ("play games").message);
+	}
+
+	[Fact]
 	public void AchievementsCompletedOnPlayGamesAreMarkedHere () {
 		Scene.Start ();
 		AchievementHandler achievements = AchievementHandler.instance;
