@@ -82,7 +82,6 @@ public class GamecenterHandler : MonoBehaviour {
 		// Starts at rank 1 and is limited to the friends list; on failure nothing is queued.
 		localScores.cloudLeaderboardsManager.GetLeaderboard(seed, family, 1, LocalHighscoreListManager.NUM_FRIENDS_TO_LOAD, LocalHighscoreListManager.SCORE_PLATFORM_FOR_SYNC, LocalHighscoreListManager.Friends_List.getFriendsList(), (LeaderboardResults results) => {
 			bool success = results.Success;
-			string message = results.Message;
 			
 			// Records for retrieved friends and potentially self
 			ArrayList records = results.Records;					
@@ -146,8 +145,7 @@ public class GamecenterHandler : MonoBehaviour {
 		lastRequestedBoard = family+seed+page;
 		morePages = false;
 
-		ReturnData retData;
-		retData = new ReturnData();
+		ReturnData retData = new ReturnData();
 		retData.id = family+seed+page;
 
 		if(scores!=null){
@@ -196,8 +194,7 @@ public class GamecenterHandler : MonoBehaviour {
 			ArrayList records = results.Records;					
 			
 			Debug.Log((success? "Success received" : "Failed!") + " with message: " + message);
-			ReturnData retData;
-			retData = new ReturnData();
+			ReturnData retData = new ReturnData();
 			retData.id = family+seed+page;
 
 			morePages = false;
@@ -338,12 +335,10 @@ public class GamecenterHandler : MonoBehaviour {
 			
 			Debug.Log("OnFriendsListLoadedSuccess");
 			
-			int iteration = 0;
 			foreach(string id in GameCenterManager.FriendsList){													
 				GK_Player pRef = GameCenterManager.GetPlayerById(id);
 				Debug.Log("Found Friend: "+ pRef.Alias + " / " + pRef.DisplayName);
 				LocalHighscoreListManager.AddNameToFriendsList(pRef.Alias, pRef.DisplayName);
-				iteration++;
 			}
 			friendsListLoaded = true;
 		} else {
@@ -357,8 +352,6 @@ public class GamecenterHandler : MonoBehaviour {
 			setLoggedIntoGamecenter(true);
 			
 			GameCenterManager.RetrieveFriends();
-
-			string status = "Player auth ID: " + GameCenterManager.Player.Id + "\nAlias: " + GameCenterManager.Player.Alias;
 			
 			SubmitScores ();
 			manager.achievements.checkAchievementsSubmitted();

@@ -377,8 +377,7 @@ public class LeaderboardsManager : MonoBehaviour
 
         if (_lbSaveListToken.Length > 0) {
             // continue...
-            Amazon.Runtime.AmazonServiceCallback<Amazon.SimpleNotificationService.Model.ListTopicsRequest, Amazon.SimpleNotificationService.Model.ListTopicsResponse> continue_callback = FinishLoadTopicArns;
-            SNSClient.ListTopicsAsync(new Amazon.SimpleNotificationService.Model.ListTopicsRequest() { NextToken = _lbSaveListToken }, continue_callback);
+            SNSClient.ListTopicsAsync(new Amazon.SimpleNotificationService.Model.ListTopicsRequest() { NextToken = _lbSaveListToken }, FinishLoadTopicArns);
         }
         else {
             if (_lbSaveTopicArn.Length == 0)

@@ -27,8 +27,7 @@ public class MainMenuObject : MonoBehaviour {
 	// Use this for initialization
 	public void Start () {
 		// On first launch (key missing or 0) the menu is not shown automatically.
-		int spawn = PlayerPrefs.GetInt("firstLaunch", 0);
-		if(spawn != 0){
+		if(PlayerPrefs.GetInt("firstLaunch", 0) != 0){
 			show();
 		}
 	}

@@ -33,8 +33,7 @@ public class NoodleBackHandler : MonoBehaviour {
 	{
 		if (backStack.Count > 0)
 		{
-			BackDelegate del = backStack.Peek();
-			return del;
+			return backStack.Peek();
 		}
 		return null;
 	}

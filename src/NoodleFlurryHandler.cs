@@ -46,11 +46,9 @@ public static class NoodleFlurryHandler{
 			}
 		}
 
-		Dictionary<string,string> eventDict;
-        Dictionary<string, string> dictionary = new Dictionary<string, string>();
-        dictionary.Add("mode", mode);
-        dictionary.Add("outcome", outcomeString);
-        eventDict = dictionary;
+		Dictionary<string,string> eventDict = new Dictionary<string, string>();
+		eventDict.Add("mode", mode);
+		eventDict.Add("outcome", outcomeString);
 
         // Board rank is sent only outside versus.
         if (mode != "versus"){

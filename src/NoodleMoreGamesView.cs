@@ -38,18 +38,15 @@ public class NoodleMoreGamesView : MonoBehaviour
 		for (int i = 0; i < dirs.Length; ++i) {
 			Directory.CreateDirectory (Path.Combine (Application.persistentDataPath, dirs [i]));
 		}
-		string url = "index.html";
 		string[] urls = new string[] {"assets/css/style.css", "assets/img/zalmevel_logo.png", "assets/img/milera2.jpg", "assets/js/plugins.js", "assets/js/retina.js", "assets/js/script.js", "assets/js/min/jquery-3.1.1.min.js", "assets/js/min/plugins.min.js", "assets/js/min/retina.min.js", "assets/js/min/script.min.js", "assets/scss/style.scss", "index.html"};
 		for (int i = 0; i < urls.Length; ++i) {
 			var src = Path.Combine (Application.streamingAssetsPath, urls [i]);
 			var dst = Path.Combine (Application.persistentDataPath, urls [i]);
 			Debug.Log ("url saving: " + dst);
-			byte[] result = null;
-				var www = new WWW (src);
-				yield return www;
+			var www = new WWW (src);
+			yield return www;
 			Debug.Log ("url saving2: " + dst);
-				result = www.bytes;
-			File.WriteAllBytes (dst, result);
+			File.WriteAllBytes (dst, www.bytes);
 			if (i == urls.Length - 1) {
 				webViewObject.LoadURL ("file://" + dst.Replace (" ", "%20"));
 			}

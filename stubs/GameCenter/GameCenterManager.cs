@@ -6,7 +6,6 @@ using UnityEngine;
 public static class GameCenterManager {
 	public static event Action OnGameCenterViewDismissed;
 	public static List<string> FriendsList = new List<string> ();
-	public static GK_Player Player;
 
 	public static GK_Player GetPlayerById (string id) {
 		return null;
@@ -18,7 +17,6 @@ public static class GameCenterManager {
 }
 
 public class GK_Player {
-	public string Id;
 	public string Alias;
 	public string DisplayName;
 }
