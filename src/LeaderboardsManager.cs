@@ -585,7 +585,7 @@ public class LeaderboardsManager : MonoBehaviour
             TableName = _LEADERBOARD_DYNDB_PREFIX + ClientId + "_" + GameId + "_users",
             IndexName = "leaderboard-family-score-index",
             KeyConditionExpression = "leaderboard_family_combined_id = :v_cid",
-            ScanIndexForward = (config.score_descending == 1) ? false : true,
+            ScanIndexForward = config.score_descending != 1,
             FilterExpression = "is_deleted <> :one",
             ExpressionAttributeValues = new Dictionary<string, Amazon.DynamoDBv2.Model.AttributeValue>
                                                 {

@@ -22,7 +22,7 @@ public class NewsOverlayManager : MonoBehaviour {
 		showing = true;
 		backing.gameObject.SetActive(true);
 		// Starts fully transparent and fades to 63% black over 0.1 s, then lowers the frame rate.
-		backing.color = backing.color = new Color(0, 0, 0, 0);
+		backing.color = new Color(0, 0, 0, 0);
 		LeanTween.cancel(backing.gameObject);
 		LeanTween.value(backing.gameObject, backing.color, new Color(0, 0, 0, 0.63f), 0.1f).setEase(LeanTweenType.linear).setOnUpdate(
 			(Color val) => {

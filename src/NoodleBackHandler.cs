@@ -71,7 +71,7 @@ public class NoodleBackHandler : MonoBehaviour {
 	
 	void Update()
 	{
-		if((Input.GetKeyUp(KeyCode.Escape) && backEnabled)) {
+		if(Input.GetKeyUp(KeyCode.Escape) && backEnabled) {
 			// With nothing to go back to, the app is sent to the background instead of closing.
 			if(backStack.Count == 0){
 				AndroidJavaObject activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer")

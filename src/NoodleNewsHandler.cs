@@ -9,7 +9,7 @@ public class NoodleNewsHandler : MonoBehaviour
 	void Start ()
 	{
 		NoodleNewsClient.StartSession ("google");
-		afterFirstLaunch = PlayerPrefs.GetInt ("firstLaunch", 0) != 0 ? true : false;
+		afterFirstLaunch = PlayerPrefs.GetInt ("firstLaunch", 0) != 0;
 		StartCoroutine (ExecuteAfterTime (2f));
 	}
 	

@@ -7,7 +7,7 @@ public class NoodleTallDeviceFix : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		float ratio = (0 + Screen.height) / (float)Screen.width;
+		float ratio = Screen.height / (float)Screen.width;
 		if (ratio > 1.7777778f) {
 			cam.CurrentResolutionOverride.autoScaleMode = tk2dCameraResolutionOverride.AutoScaleMode.FitWidth;
 		}

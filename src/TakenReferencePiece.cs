@@ -10,7 +10,7 @@ public class TakenReferencePiece : MonoBehaviour
 	public void show (cgSimpleMove move, cgChessPieceScript takenPiece, bool useMovePiece = false)
 	{
 		if (takenPiece != null) {
-			int TyI = System.Convert.ToInt32 (takenPiece.type);
+			int TyI = takenPiece.type;
 			if (useMovePiece) {
 				TyI = move.capturedType;
 			}
@@ -18,7 +18,7 @@ public class TakenReferencePiece : MonoBehaviour
 				hide ();
 			}
 			else {
-				Debug.Log ("captured: " + System.Convert.ToInt32 (takenPiece.type) + " / " + move.capturedType + " : " + TyI);
+				Debug.Log ("captured: " + takenPiece.type + " / " + move.capturedType + " : " + TyI);
 				black.gameObject.SetActive (true);
 				white.gameObject.SetActive (true);
 				slash.SetActive (true);

@@ -43,7 +43,7 @@ public class TimedObjectShower : MonoBehaviour
 				if (objects [objectToShowIndex].gameObject.activeSelf) { //  is the object already in view?
 					if (objects [objectToShowIndex].showAuxObject) { // do we need to show an auxillary object?
 						if (objects [objectToShowIndex].auxShowSound != null) {
-							AUDIO.AudioManager.PlaySound (objects [objectToShowIndex].auxShowSound, 1f);
+							AudioManager.PlaySound (objects [objectToShowIndex].auxShowSound, 1f);
 						} else {
 							AudioManager.PlaySound (defaultShowSound, 1f);
 						}
@@ -64,7 +64,7 @@ public class TimedObjectShower : MonoBehaviour
 					objects [objectToShowIndex].gameObject.SetActive (true); // make visible
 					objects [objectToShowIndex].adjustShareImage ();
 					if (objects [objectToShowIndex].showSound != null) {
-						AUDIO.AudioManager.PlaySound (objects [objectToShowIndex].showSound, 1f);
+						AudioManager.PlaySound (objects [objectToShowIndex].showSound, 1f);
 					} else {
 						AudioManager.PlaySound (defaultShowSound, 1f);
 					}
