@@ -16,7 +16,7 @@ public class NoodleGPGSHandler : MonoBehaviour
 	public const string WEEKLY_NAME = "weekly";
 	public const string DAILY_NAME = "daily";
 	
-	private static bool authenticationChange;
+	private static bool wasAuthenticated;
 
 	private static bool activated;
 
@@ -52,7 +52,7 @@ public class NoodleGPGSHandler : MonoBehaviour
 		Activate();
 		// Read before signing in or out, so Update sees the change when it comes and updates the
 		// button.
-		authenticationChange = Social.localUser.authenticated;
+		wasAuthenticated = Social.localUser.authenticated;
 		// The same entry point signs in or out: signed in means sign out and stop auto sign-in.
 		if (Social.localUser.authenticated)
 		{
@@ -148,15 +148,15 @@ public class NoodleGPGSHandler : MonoBehaviour
 	{
 		// Reacts only to a change in sign-in state; an unexpected sign-out also turns off auto
 		// sign-in.
-		if (Social.localUser.authenticated && Social.localUser.authenticated != authenticationChange)
+		if (Social.localUser.authenticated && Social.localUser.authenticated != wasAuthenticated)
 		{
-			authenticationChange = true;
+			wasAuthenticated = true;
 			button.ShowLeaderBoardsIcon();
 			GamecenterHandler.instance.setLoggedIntoGamecenter (true);
 		}
-		else if (Social.localUser.authenticated != authenticationChange )
+		else if (Social.localUser.authenticated != wasAuthenticated )
 		{
-			authenticationChange = false;
+			wasAuthenticated = false;
 			if (ShouldAutoLogin())
 			{
 				DontAutoSignIn();

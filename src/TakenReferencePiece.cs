@@ -10,25 +10,25 @@ public class TakenReferencePiece : MonoBehaviour
 	public void show (cgSimpleMove move, cgChessPieceScript takenPiece, bool useMovePiece = false)
 	{
 		if (takenPiece != null) {
-			int TyI = takenPiece.type;
+			int pieceType = takenPiece.type;
 			if (useMovePiece) {
-				TyI = move.capturedType;
+				pieceType = move.capturedType;
 			}
-			if (TyI == 0) {
+			if (pieceType == 0) {
 				hide ();
 			}
 			else {
-				Debug.Log ("captured: " + takenPiece.type + " / " + move.capturedType + " : " + TyI);
+				Debug.Log ("captured: " + takenPiece.type + " / " + move.capturedType + " : " + pieceType);
 				black.gameObject.SetActive (true);
 				white.gameObject.SetActive (true);
 				slash.SetActive (true);
-				if (TyI > 0) {
-					black.text = "<size=98%><#222222>" + (char)(65 + TyI - 1) + "</color>";
-					white.text = "<size=98%>" + (char)(77 + TyI - 1) + "</color>";
+				if (pieceType > 0) {
+					black.text = "<size=98%><#222222>" + (char)(65 + pieceType - 1) + "</color>";
+					white.text = "<size=98%>" + (char)(77 + pieceType - 1) + "</color>";
 				}
 				else {
-					black.text = "<size=98%><#222222>" + (char)(71 + (TyI + 1) * -1) + "</color>";
-					white.text = "<size=98%>" + (char)(83 + (TyI + 1) * -1) + "</color>";
+					black.text = "<size=98%><#222222>" + (char)(71 + (pieceType + 1) * -1) + "</color>";
+					white.text = "<size=98%>" + (char)(83 + (pieceType + 1) * -1) + "</color>";
 				}
 				transform.localPosition = takenPiece.transform.localPosition;
 			}

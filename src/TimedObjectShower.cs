@@ -73,15 +73,15 @@ public class TimedObjectShower : MonoBehaviour
 					}
 				}
 				lastShowTime = Time.time;
-				bool showing = true;
+				bool showNext = true;
 				if (objectToShowIndex < objects.Count) {
-					showing = objects [objectToShowIndex].showThis; // make sure there's another object to show and that it really wants shown
+					showNext = objects [objectToShowIndex].showThis; // make sure there's another object to show and that it really wants shown
 				}
-				while (objectToShowIndex < objects.Count && !showing) { // not showing, make sure there's another object to show and that it really wants shown
+				while (objectToShowIndex < objects.Count && !showNext) { // not showing, make sure there's another object to show and that it really wants shown
 					if (!objects [objectToShowIndex].showThis) {
 						objectToShowIndex++;
 					} else {
-						showing = objects [objectToShowIndex].showThis;
+						showNext = objects [objectToShowIndex].showThis;
 					}
 				}
 			}
